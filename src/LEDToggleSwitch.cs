@@ -1,0 +1,48 @@
+using QuavaVex.SimSportsDevices.Devices.Pedals;
+using UnityEngine;
+
+public class LEDToggleSwitch : MonoBehaviour
+{
+	public ToggleButtonHandler toggleButton;
+	public CanvasGroup canvasGroup;
+	
+	private bool firstTime = true;
+	
+	private void Awake()
+	{
+		if (firstTime)
+		{
+			firstTime = false;
+		}
+	}
+
+	private void OnEnable()
+	{
+		if (!firstTime)
+		{
+			firstTime = true;
+			Awake();
+		}
+		
+		// With no pedal selected, the switch and the greyed state are left as they were.
+		if (PedalDeviceHolder.instance?.selectedPedalInvicta == null)
+		{
+			return;
+		}
+		var coveConvertSystemColorToUnityColor = PedalLEDController.ConvertSystemColorToUnityColor(PedalDeviceHolder.instance.selectedPedalInvicta.RGB);
+		// Black RGB means the LED is off, so the enabled CanvasGroup greys the controls, and
+		// blocksRaycasts false stops clicks from reaching them.
+		if (coveConvertSystemColorToUnityColor != UnityEngine.Color.black)
+		{
+			toggleButton.SetButtonState(true);
+			canvasGroup.enabled = false;
+			canvasGroup.blocksRaycasts = true;
+		}
+		else
+		{
+			toggleButton.SetButtonState(false);
+			canvasGroup.enabled = true;
+			canvasGroup.blocksRaycasts = false;
+		}
+	}
+}

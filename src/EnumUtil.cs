@@ -13,7 +13,7 @@ public static class EnumUtil {
     /// <summary>
     /// Same rule: the underlying type must be int.
     /// </summary>
-    public static int EnumToInt<T>(T value) where T : Enum {
+    public static int EnumToInt<T>(this T value) where T : Enum {
         return (int)(object)value;
     }
 

@@ -1,8 +1,5 @@
 using System;
 using System.Collections.Generic;
-using QuavaVex.FFBReporting.Pid;
-using QuavaVex.Inputs.Device;
-using QuavaVex.LogUtil;
 using MenuHandling.DialogBoxes;
 using QuavaVex.SimSportsDevices;
 using QuavaVex.SimSportsDevices.Manager;

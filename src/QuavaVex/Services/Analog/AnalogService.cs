@@ -2,7 +2,6 @@ using QuavaVex.Services.DAO;
 using QuavaVex.SimSportsDevices.DataObjects;
 using QuavaVex.SimSportsDevices.Devices.Pedals;
 using QuavaVex.Utils;
-using QuavaVex.Utils.Xml;
 using System;
 using System.Text;
 using System.Threading;

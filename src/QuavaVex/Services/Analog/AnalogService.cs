@@ -217,14 +217,15 @@ namespace QuavaVex.Services.Analog
             // not the sent one. The cast keeps only the low 16 bits of the product: 45 * 2000 =
             // 90000 is sent as 24464. The range used is the one cached now, when the action is
             // queued, not when it runs.
+            ushort expectedValue = Value;
             if (processorType == ProcessorType.STM)
                 Value = (ushort)(Value * pin.CalibratedRange);
             Action setDeadzoneMin = () =>
             {
                 DAO.SendDataNoRead(AnalogUtilPIC.CreateSetDeadzoneMinDataPackage(pinNum, Value), 0);
-                // The readback expects the already scaled Value, which matches what the device was
-                // sent.
-                GetDeadzoneMin(pinNum, true, Value);
+                // The readback expects the value in the device's own units, the unscaled percent on
+                // STM.
+                GetDeadzoneMin(pinNum, true, expectedValue);
             };
             DAO.queue.Enqueue(setDeadzoneMin);
         }
@@ -608,7 +609,7 @@ namespace QuavaVex.Services.Analog
             return restart;
         }
 
-        public ValueTuple<string, byte> GetFirmwareVersion()
+        public (string firmware, byte stm) GetFirmwareVersion()
         {
             string firmware = "Unknown";
             byte[] data = new byte[64];

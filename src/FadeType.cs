@@ -1,0 +1,5 @@
+public enum FadeType
+{
+    FadeIn,
+    FadeOut
+}

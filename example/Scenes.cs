@@ -333,12 +333,8 @@ namespace Example
 
         private static LeftPanelButton SideButton(string name, GameObject parent, string label, SimDeviceType deviceType, ContentPanelType panelType, ContentPanelHandler contentPanelHandler)
         {
-            GameObject buttonObject = Obj(name, parent);
-            Image image = Add<Image>(buttonObject);
-            Button button = Add<Button>(buttonObject);
-            Text text = Add<Text>(Obj(name + " Label", buttonObject));
-            text.text = label;
-            LeftPanelButton leftPanelButton = Add<LeftPanelButton>(buttonObject);
+            Button button = LabeledButton(name, parent, label, out Image image, out Text text);
+            LeftPanelButton leftPanelButton = Add<LeftPanelButton>(button.gameObject);
             leftPanelButton.deviceType = deviceType;
             leftPanelButton.panelType = panelType;
             leftPanelButton.button = button;
@@ -360,12 +356,8 @@ namespace Example
         /// <summary>A button whose image and label take their colours from the styles through ButtonColorHandler.</summary>
         private static Button ColoredButton(string name, GameObject parent, string label)
         {
-            GameObject buttonObject = Obj(name, parent);
-            Image image = Add<Image>(buttonObject);
-            Button button = Add<Button>(buttonObject);
-            Text text = Add<Text>(Obj(name + " Label", buttonObject));
-            text.text = label;
-            ButtonColorHandler colors = Add<ButtonColorHandler>(buttonObject);
+            Button button = LabeledButton(name, parent, label, out Image image, out Text text);
+            ButtonColorHandler colors = Add<ButtonColorHandler>(button.gameObject);
             colors.button = button;
             colors.buttonColorImages.Add(new ButtonColorImage
             {
@@ -378,6 +370,16 @@ namespace Example
                 colorNormal = ColorStyleNames.Text, colorHighlighted = ColorStyleNames.Text, colorPressed = ColorStyleNames.Text,
                 colorSelected = ColorStyleNames.Text, colorDisabled = ColorStyleNames.Disabled, text = text
             });
+            return button;
+        }
+
+        private static Button LabeledButton(string name, GameObject parent, string label, out Image image, out Text text)
+        {
+            GameObject buttonObject = Obj(name, parent);
+            image = Add<Image>(buttonObject);
+            Button button = Add<Button>(buttonObject);
+            text = Add<Text>(Obj(name + " Label", buttonObject));
+            text.text = label;
             return button;
         }
 

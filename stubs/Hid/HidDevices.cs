@@ -106,6 +106,19 @@ namespace StandIn.Hid
         }
 
         /// <summary>
+        /// A copy of the plugged pedals; says so when there are none.
+        /// </summary>
+        private static List<SimulatedPedal> PluggedPedals()
+        {
+            lock (sync)
+            {
+                if (plugged.Count == 0)
+                    Player.Out.WriteLine("no pedal plugged");
+                return new List<SimulatedPedal>(plugged);
+            }
+        }
+
+        /// <summary>
         /// Adds the commands plug MODEL, unplug MODEL, pedal PIN VALUE and device to the player.
         /// </summary>
         public static void RegisterCommands()
@@ -128,26 +141,12 @@ namespace StandIn.Hid
                 int value = int.Parse(args[1], CultureInfo.InvariantCulture);
                 if (pin < 0 || pin >= SimulatedPedal.PinCount)
                     throw new FormatException();
-                List<SimulatedPedal> pedals;
-                lock (sync)
-                {
-                    pedals = new List<SimulatedPedal>(plugged);
-                }
-                if (pedals.Count == 0)
-                    Player.Out.WriteLine("no pedal plugged");
-                foreach (SimulatedPedal pedal in pedals)
+                foreach (SimulatedPedal pedal in PluggedPedals())
                     pedal.SetPosition(pin, value);
             });
             Player.RegisterCommand("device", "device", args =>
             {
-                List<SimulatedPedal> pedals;
-                lock (sync)
-                {
-                    pedals = new List<SimulatedPedal>(plugged);
-                }
-                if (pedals.Count == 0)
-                    Player.Out.WriteLine("no pedal plugged");
-                foreach (SimulatedPedal pedal in pedals)
+                foreach (SimulatedPedal pedal in PluggedPedals())
                     Player.Out.Write(pedal.Describe());
             });
         }

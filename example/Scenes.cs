@@ -187,7 +187,7 @@ namespace Example
             helpToggle.objects = new[] { help };
             ColoredButton("Help Button", canvas, "Help").onClick.AddListener(helpToggle.ToggleObjectState);
 
-            GameObject form = Obj("Contact Form", canvas);
+            GameObject form = Obj("Contact Form", canvas, new Vector3(0f, -300f, 0f));
             GameObject nameField = Obj("Name Field", form, new Vector3(0f, 40f, 0f));
             Add<Image>(nameField);
             Add<InputField>(nameField);
@@ -325,8 +325,8 @@ namespace Example
             Button no = ColoredButton("No", userAsk, "No");
             Serialize(userAskBehavior, "userAskButtonYes", yes);
             Serialize(userAskBehavior, "userAskButtonNo", no);
-            Serialize(userAskBehavior, "ButtonOkText", Add<LocalizeStringEvent>(yes.gameObject));
-            Serialize(userAskBehavior, "ButtonCancelText", Add<LocalizeStringEvent>(no.gameObject));
+            Serialize(userAskBehavior, "ButtonOkText", Add<LocalizeStringEvent>(yes.transform.GetChild(0).gameObject));
+            Serialize(userAskBehavior, "ButtonCancelText", Add<LocalizeStringEvent>(no.transform.GetChild(0).gameObject));
             userAsk.SetActive(false);
             handler.userAskPrefab = userAsk;
         }

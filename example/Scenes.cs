@@ -133,6 +133,7 @@ namespace Example
                 animate.modelHandlerPedals = modelHandler;
             }
             BuildCalibrationWarning(settingsPage);
+            ColoredButton("Update Firmware", settingsPage, "Update firmware").onClick.AddListener(() => deviceHolder.selectedPedalInvicta?.UpdateFirmware());
             BuildLedPage(ledPage, deviceHolder);
             BuildProfilesPage(profilesPage, pedalLedController);
             BuildTrainerPage(trainerPage);
@@ -295,6 +296,7 @@ namespace Example
         private static void BuildUpdateButton(GameObject canvas)
         {
             Button updateButton = ColoredButton("Update Button", canvas, "Update");
+            updateButton.onClick.AddListener(() => LaunchURLUtil.LaunchURL(LaunchURLUtil.websiteRacehubDownloadURL));
             SoftwareUpdateButtonStateHandler handler = Add<SoftwareUpdateButtonStateHandler>(Obj("Software Update Check", canvas));
             handler.softwareUpdateButton = updateButton;
             handler.TextUpdateVersionNumber = Add<TextMeshProUGUI>(Obj("Update Version", updateButton.gameObject));

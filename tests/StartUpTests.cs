@@ -1,4 +1,5 @@
 using Example;
+using QuavaVex.Services.SoftwareUpdate;
 using UnityEngine;
 using Xunit;
 
@@ -19,6 +20,8 @@ namespace Tests
             Assert.Equal(720, Screen.height);
             Assert.NotNull(World.Find("Left Panel"));
             Assert.Equal(ThreadPriority.Low, Application.backgroundLoadingPriority);
+            // The loading scene's app-version check ends too, so it can't land in a later test.
+            World.Until(() => SoftwareUpdateService.softwareUpdateState != UpdateState.Unknown);
         }
     }
 }

@@ -1,0 +1,120 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects.FirmwareVersions;
+using QuavaVex.Services.SoftwareUpdate;
+using QuavaVex.SimSportsDevices.Devices.Pedals;
+using StandIn;
+using TMPro;
+using UnityEngine;
+using Xunit;
+
+namespace Tests
+{
+    public class UpdateTests
+    {
+        private static readonly string FirmwareFile = SoftwareUpdateService.GetInstallFolderPath() + "Firmware Update Tools/STM/pedal.bin";
+
+        [Fact]
+        public void FirmwareUpdateDownloadsAndPutsPedalInBootloader()
+        {
+            DeleteFirmwareFile();
+            World.Start();
+            StartService(World.ShippedServer());
+            SimSportsPedal pedal = World.Plug("invicta");
+
+            pedal.UpdateFirmware();
+
+            World.Until(() => World.Device("invicta").Bootloader);
+            Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "UpdateServerFiles/firmware/stm/pedal.bin")), File.ReadAllBytes(FirmwareFile));
+            World.Until(() => World.Screen().Contains("Attempting update of " + pedal.GetDeviceName()));
+            World.Until(() => SoftwareUpdateService.softwareUpdateState != UpdateState.Unknown);
+        }
+
+        [Fact]
+        public void OutdatedAppShowsVersionButtonAndDialogWhoseYesOpensDownloadPage()
+        {
+            World.Start();
+            Assert.Null(World.Find("Update Button"));
+            StartService(World.ShippedServer());
+
+            World.Until(() => World.Find("User Ask(Clone)") != null);
+            Assert.Equal(UpdateState.OutDated, SoftwareUpdateService.softwareUpdateState);
+            Assert.NotNull(World.Find("Update Button"));
+            Assert.Equal("V1.1.0", World.Get<TextMeshProUGUI>("Update Version").text);
+            Assert.Empty(Player.OpenedUrls);
+
+            World.Type("click Yes");
+            Assert.Equal(new[] { World.ShippedServer() + "download.html" }, Player.OpenedUrls);
+            Assert.Equal(LaunchURLUtil.websiteRacehubDownloadURL, Player.OpenedUrls[0]);
+        }
+
+        [Fact]
+        public void SameAppVersionHidesButtonAndFirmwareDatesCompareWithServer()
+        {
+            World.Start();
+            Application.version = "1.1.0";
+            StartService(World.ShippedServer());
+            World.Until(() => SoftwareUpdateService.softwareUpdateState != UpdateState.Unknown);
+            Player.Frames(60);
+            Assert.Equal(UpdateState.UpToDate, SoftwareUpdateService.softwareUpdateState);
+            Assert.Null(World.Find("Update Button"));
+            Assert.Null(World.Find("User Ask(Clone)"));
+
+            DateBasedFirmwareVersion older = DateBasedFirmwareVersion.FromSTMDateTimeMacro("Mar  5 202410:30:00\0\0");
+            Assert.Equal(new DateTime(2024, 3, 5, 10, 30, 0), older.date);
+            Assert.Equal(UpdateState.OutDated, SoftwareUpdateService.CheckFirmwareVersionSTM(older));
+            Assert.Equal(UpdateState.OutDated, older.updateState);
+            DateBasedFirmwareVersion same = DateBasedFirmwareVersion.FromSTMDateTimeMacro("Jun 10 202512:00:00");
+            Assert.Equal(UpdateState.UpToDate, SoftwareUpdateService.CheckFirmwareVersionSTM(same));
+        }
+
+        [Fact]
+        public void UnreachableServerLeavesStatesUnknownAndDoesNotUpdateFirmware()
+        {
+            DeleteFirmwareFile();
+            World.Start();
+            StartService(ClosedPortUrl());
+            SimSportsPedal pedal = World.Plug("invicta");
+            Assert.Equal(UpdateState.Unknown, pedal.firmWareUpdateState);
+
+            pedal.UpdateFirmware();
+            Stopwatch watch = Stopwatch.StartNew();
+            World.Until(() => watch.ElapsedMilliseconds > 500);
+
+            Assert.False(File.Exists(FirmwareFile));
+            Assert.False(World.Device("invicta").Bootloader);
+            Assert.DoesNotContain("Attempting update", World.Screen());
+            Assert.Equal(UpdateState.Unknown, SoftwareUpdateService.softwareUpdateState);
+            Assert.Null(World.Find("Update Button"));
+        }
+
+        /// <summary>The update service as the loading scene holds it, added to the running main scene.</summary>
+        private static void StartService(string url)
+        {
+            GameObject service = new GameObject("Update Service");
+            service.SetActive(false);
+            service.AddComponent<SoftwareUpdateService>().serverBaseUrl = url;
+            service.SetActive(true);
+        }
+
+        private static string ClosedPortUrl()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return "http://127.0.0.1:" + port + "/";
+        }
+
+        private static void DeleteFirmwareFile()
+        {
+            if (File.Exists(FirmwareFile))
+            {
+                File.Delete(FirmwareFile);
+            }
+        }
+    }
+}

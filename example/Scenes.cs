@@ -335,7 +335,7 @@ namespace Example
 
         private static LeftPanelButton SideButton(string name, GameObject parent, string label, SimDeviceType deviceType, ContentPanelType panelType, ContentPanelHandler contentPanelHandler)
         {
-            Button button = LabeledButton(name, parent, label, out Image image, out Text text);
+            Button button = LabeledButton(name, parent, label, out Image image, out _);
             LeftPanelButton leftPanelButton = Add<LeftPanelButton>(button.gameObject);
             leftPanelButton.deviceType = deviceType;
             leftPanelButton.panelType = panelType;

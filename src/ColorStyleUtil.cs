@@ -9,7 +9,7 @@ public class ColorStyleUtil : MonoBehaviour
 {
     public static ColorStyleUtil instance;
 
-    public const float OffsetStep = 0.1f;
+    private const float OffsetStep = 0.1f;
 
     private void Awake()
     {

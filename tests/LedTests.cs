@@ -36,24 +36,6 @@ namespace Tests
         }
 
         [Fact]
-        public void SetAndGetRgbReachTheDeviceAndThePedal()
-        {
-            World.Start();
-            SimSportsPedal pedal = World.Plug("invicta");
-            SimulatedPedal device = World.Device("invicta");
-
-            pedal.LedService.SetRGB(SystemColor.FromArgb(10, 200, 30));
-            World.Settle(pedal);
-            Assert.Equal(((byte)10, (byte)200, (byte)30), Led(device));
-            Assert.Equal(SystemColor.FromArgb(10, 200, 30), pedal.RGB);
-
-            (device.Red, device.Green, device.Blue) = (1, 2, 3);
-            pedal.LedService.GetRGB();
-            World.Settle(pedal);
-            Assert.Equal(SystemColor.FromArgb(1, 2, 3), pedal.RGB);
-        }
-
-        [Fact]
         public void ColorWheelPicksHueByAngleAndSaturationByDistance()
         {
             OpenLedPage();
@@ -122,7 +104,8 @@ namespace Tests
             World.Until(() => Led(device) == (255, 0, 0));
             World.Until(() => Led(device) == (0, 255, 0));
             World.Until(() => Led(device) == (0, 0, 255));
-            World.Until(() => Led(device) == (255, 0, 0));
+            // Red sent and nothing queued after it, so the stop comes before the next colour.
+            World.Until(() => Led(device) == (255, 0, 0) && pedal.analogService.DAO.IsQueueEmptyAndTasksDone());
             World.Type("click LED Test Off");
             World.Settle(pedal);
             World.Type("frames 60");

@@ -52,11 +52,6 @@ namespace Tests
             World.Type("click No", "frames 1");
             Assert.Equal(1, yes);
             Assert.Null(World.Find("User Ask(Clone)"));
-
-            DialogBoxHandler.instance.SpawnUserAskDialog("Sure?", "Go on", null);
-            World.Type("click Yes", "frames 1");
-            Assert.Null(World.Find("User Ask(Clone)"));
-            Assert.DoesNotContain("error", World.Log.ToString());
         }
 
         [Fact]

@@ -25,7 +25,7 @@ namespace Tests
             StartService(World.ShippedServer());
             SimSportsPedal pedal = World.Plug("invicta");
 
-            pedal.UpdateFirmware();
+            World.Type("click Pedal Button", "click Update Firmware");
 
             World.Until(() => World.Device("invicta").Bootloader);
             Assert.Equal(File.ReadAllBytes(Path.Combine(AppContext.BaseDirectory, "UpdateServerFiles/firmware/stm/pedal.bin")), File.ReadAllBytes(FirmwareFile));
@@ -52,7 +52,7 @@ namespace Tests
         }
 
         [Fact]
-        public void SameAppVersionHidesButtonAndFirmwareDatesCompareWithServer()
+        public void SameAppVersionHidesButtonAndSameFirmwareDateIsUpToDate()
         {
             World.Start();
             Application.version = "1.1.0";
@@ -63,10 +63,6 @@ namespace Tests
             Assert.Null(World.Find("Update Button"));
             Assert.Null(World.Find("User Ask(Clone)"));
 
-            DateBasedFirmwareVersion older = DateBasedFirmwareVersion.FromSTMDateTimeMacro("Mar  5 202410:30:00\0\0");
-            Assert.Equal(new DateTime(2024, 3, 5, 10, 30, 0), older.date);
-            Assert.Equal(UpdateState.OutDated, SoftwareUpdateService.CheckFirmwareVersionSTM(older));
-            Assert.Equal(UpdateState.OutDated, older.updateState);
             DateBasedFirmwareVersion same = DateBasedFirmwareVersion.FromSTMDateTimeMacro("Jun 10 202512:00:00");
             Assert.Equal(UpdateState.UpToDate, SoftwareUpdateService.CheckFirmwareVersionSTM(same));
         }

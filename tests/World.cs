@@ -29,9 +29,8 @@ namespace Tests
         public static StringWriter Output = new StringWriter();
         public static StringWriter Log = new StringWriter();
 
-        /// <summary>A fresh engine with the main scene loaded; the update server serves the shipped files
-        /// unless another URL is given.</summary>
-        public static void Start(string updateServerUrl = null, string scene = Scenes.Main)
+        /// <summary>A fresh engine with the scene loaded; the update server serves the shipped files.</summary>
+        public static void Start(string scene = Scenes.Main)
         {
             HidDevices.RegisterCommands();
             HidDevices.UnplugAll();
@@ -45,7 +44,7 @@ namespace Tests
             DialogBoxHandler.notificationQueue = new ConcurrentQueue<(string, float)>();
             ErrorInformer.errors = new ConcurrentQueue<string>();
             SoftwareUpdateService.softwareUpdateState = UpdateState.Unknown;
-            Scenes.Register(updateServerUrl ?? ShippedServer());
+            Scenes.Register(ShippedServer());
             Player.LoadScene(scene);
             Player.Frame();
         }

@@ -28,7 +28,7 @@ namespace StandIn.Update
                 probe.Stop();
             }
 
-            _folder = Path.GetFullPath(folder);
+            _folder = Path.TrimEndingDirectorySeparator(Path.GetFullPath(folder)) + Path.DirectorySeparatorChar;
             string baseUrl = "http://127.0.0.1:" + port + "/";
             var listener = new HttpListener();
             listener.Prefixes.Add(baseUrl);
@@ -70,7 +70,7 @@ namespace StandIn.Update
             {
                 string relative = Uri.UnescapeDataString(context.Request.Url.AbsolutePath).TrimStart('/');
                 string path = Path.GetFullPath(Path.Combine(_folder, relative));
-                if (!path.StartsWith(_folder) || !File.Exists(path))
+                if (!path.StartsWith(_folder, StringComparison.Ordinal) || !File.Exists(path))
                 {
                     response.StatusCode = 404;
                 }

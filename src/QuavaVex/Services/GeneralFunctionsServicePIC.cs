@@ -8,11 +8,8 @@ namespace QuavaVex.Services
     /// </summary>
     public class GeneralFunctionsServicePIC
     {
-        private readonly SafeFileHandleDAO DAO;
-
         public GeneralFunctionsServicePIC(SafeFileHandleDAO DAO)
         {
-            this.DAO = DAO;
         }
     }
 }

@@ -25,7 +25,7 @@ namespace QuavaVex.Services.SoftwareUpdate
         /// </summary>
         public string serverBaseUrl;
 
-        public static UpdateState softwareUpdateState = UpdateState.Unknown;
+        public static volatile UpdateState softwareUpdateState = UpdateState.Unknown;
         public static string onlineVersion;
 
         private static string _serverBaseUrl;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
+using System.Linq;
 using QuavaVex.SimSportsDevices.Devices;
 using QuavaVex.SimSportsDevices.Devices.Pedals;
 using Microsoft.Win32.SafeHandles;
@@ -75,13 +76,7 @@ namespace QuavaVex.SimSportsDevices.Manager
         {
             lock (devicesLock)
             {
-                List<T> devices = new List<T>();
-                foreach (SimSportsDevice device in connectedDevices)
-                {
-                    if (device is T typed)
-                        devices.Add(typed);
-                }
-                return devices;
+                return connectedDevices.OfType<T>().ToList();
             }
         }
 
@@ -96,8 +91,9 @@ namespace QuavaVex.SimSportsDevices.Manager
                 if (!initializingDevices.Remove(device))
                     throw new InvalidOperationException(device.GetDeviceName() + " is not initializing");
                 connectedDevices.Add(device);
+                // Queued under the lock so that a Removed event for the device can't come before it.
+                pendingEvents.Enqueue((device, new DeviceChangedEventArgs(DeviceChangedEventType.Added, device.SimDeviceType)));
             }
-            pendingEvents.Enqueue((device, new DeviceChangedEventArgs(DeviceChangedEventType.Added, device.SimDeviceType)));
         }
 
         private static void ScanDevices()

@@ -151,10 +151,6 @@ namespace StandIn
             map[source] = go;
             foreach (Component c in source.components)
             {
-                if (c.destroyed)
-                {
-                    continue;
-                }
                 Component copy = go.AddComponent(c.GetType());
                 if (c is Transform t)
                 {
@@ -171,7 +167,7 @@ namespace StandIn
 
         private static void CopyFields(object from, object to, Dictionary<Object, Object> map, int depth)
         {
-            foreach (FieldInfo f in SerializedFields(from.GetType()))
+            foreach (FieldInfo f in SerializedFields(to.GetType()))
             {
                 f.SetValue(to, CloneValue(f.GetValue(from), f.FieldType, map, depth));
             }

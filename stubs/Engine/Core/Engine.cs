@@ -7,7 +7,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime => Player.FrameTime;
-        public static float fixedDeltaTime => Player.FrameTime;
         public static float time { get; internal set; }
         public static int frameCount { get; internal set; }
     }
@@ -35,9 +34,7 @@ namespace UnityEngine
     public enum ThreadPriority
     {
         Low = 0,
-        BelowNormal = 1,
-        Normal = 2,
-        High = 4
+        Normal = 2
     }
 
     public static class Application
@@ -92,22 +89,8 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
     public sealed class SpaceAttribute : Attribute
     {
-        public readonly float height;
-
         public SpaceAttribute(float height)
         {
-            this.height = height;
-        }
-    }
-
-    [AttributeUsage(AttributeTargets.Field, AllowMultiple = true)]
-    public sealed class HeaderAttribute : Attribute
-    {
-        public readonly string header;
-
-        public HeaderAttribute(string header)
-        {
-            this.header = header;
         }
     }
 }

@@ -199,12 +199,12 @@ namespace StandIn
         /// <summary>Calls a script method on the running components that have it (started ones only when asked).</summary>
         internal static void Broadcast(Func<Magic, MethodInfo> pick, bool startedOnly, object[] args = null)
         {
-            List<Component> list = components.FindAll(c => pick(Magic.For(c.GetType())) != null);
-            foreach (Component c in list)
+            foreach (Component c in components.ToArray())
             {
-                if (c.running && !c.destroyed && (c.started || !startedOnly))
+                MethodInfo method = pick(Magic.For(c.GetType()));
+                if (method != null && c.running && !c.destroyed && (c.started || !startedOnly))
                 {
-                    Call(c, pick(Magic.For(c.GetType())), args);
+                    Call(c, method, args);
                 }
             }
         }

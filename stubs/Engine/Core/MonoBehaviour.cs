@@ -39,10 +39,5 @@ namespace UnityEngine
         {
             return Coroutines.Start(this, routine);
         }
-
-        public void StopAllCoroutines()
-        {
-            Coroutines.StopAll(this);
-        }
     }
 }

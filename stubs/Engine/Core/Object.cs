@@ -62,11 +62,6 @@ namespace UnityEngine
             return !(a == b);
         }
 
-        public static implicit operator bool(Object obj)
-        {
-            return !(obj is null) && !obj.destroyed;
-        }
-
         public override bool Equals(object other)
         {
             return ReferenceEquals(this, other) || (other is null && destroyed);

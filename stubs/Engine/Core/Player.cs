@@ -238,7 +238,7 @@ namespace StandIn
             OpenedUrls.Clear();
             Application.Reset();
             Screen.Reset();
-            UiCommands.Reset();
+            Input.Clear();
         }
 
         /// <summary>Every GameObject active in hierarchy, parents before children, roots in creation order.</summary>

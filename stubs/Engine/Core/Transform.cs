@@ -17,11 +17,7 @@ namespace UnityEngine
             set { _localPosition = value; }
         }
 
-        public Vector3 localScale
-        {
-            get { return _localScale; }
-            set { _localScale = value; }
-        }
+        public Vector3 localScale => _localScale;
 
         /// <summary>World position: the parent's position plus the local one scaled by the parent's world scale.</summary>
         public Vector3 position
@@ -42,14 +38,7 @@ namespace UnityEngine
 
         internal Vector3 lossyScale => _parent == null ? _localScale : Multiply(_parent.lossyScale, _localScale);
 
-        /// <summary>Setting it is SetParent: the world position stays.</summary>
-        public Transform parent
-        {
-            get { return _parent; }
-            set { SetParent(value); }
-        }
-
-        public int childCount => children.Count;
+        public Transform parent => _parent;
 
         /// <summary>`screen` shows where an object was moved to (its local position, when not zero).</summary>
         protected internal override string Describe()
@@ -136,7 +125,7 @@ namespace UnityEngine
             set { _sizeDelta = value; }
         }
 
-        public Rect rect => new Rect(-_sizeDelta.x / 2f, -_sizeDelta.y / 2f, _sizeDelta.x, _sizeDelta.y);
+        public Rect rect => new Rect(_sizeDelta.x, _sizeDelta.y);
 
         /// <summary>Bottom-left, top-left, top-right, bottom-right in world space.</summary>
         public void GetWorldCorners(Vector3[] fourCornersArray)

@@ -14,9 +14,7 @@ namespace UnityEngine.EventSystems
         PointerDown = 2,
         PointerUp = 3,
         PointerClick = 4,
-        Drag = 5,
-        Select = 9,
-        EndDrag = 14
+        Select = 9
     }
 
     public interface IPointerEnterHandler
@@ -27,16 +25,6 @@ namespace UnityEngine.EventSystems
     public interface IPointerExitHandler
     {
         void OnPointerExit(PointerEventData eventData);
-    }
-
-    public interface IPointerDownHandler
-    {
-        void OnPointerDown(PointerEventData eventData);
-    }
-
-    public interface IPointerUpHandler
-    {
-        void OnPointerUp(PointerEventData eventData);
     }
 
     public interface IPointerClickHandler
@@ -64,7 +52,7 @@ namespace UnityEngine.EventSystems
         [SerializeField] private GameObject m_FirstSelected;
         private GameObject _currentSelected;
 
-        public static EventSystem current { get; set; }
+        public static EventSystem current { get; private set; }
 
         public GameObject firstSelectedGameObject
         {
@@ -150,11 +138,7 @@ namespace UnityEngine.EventSystems
 
         [SerializeField] private List<Entry> m_Delegates = new List<Entry>();
 
-        public List<Entry> triggers
-        {
-            get => m_Delegates;
-            set => m_Delegates = value;
-        }
+        public List<Entry> triggers => m_Delegates;
 
         internal void Execute(EventTriggerType id, BaseEventData eventData)
         {

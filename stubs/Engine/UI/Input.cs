@@ -52,6 +52,7 @@ namespace UnityEngine
             _down.Clear();
         }
 
+        /// <summary>Forgets pressed keys and the mouse position (for Player.Reset).</summary>
         internal static void Clear()
         {
             _pressed.Clear();

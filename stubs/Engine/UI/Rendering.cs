@@ -38,15 +38,11 @@ namespace UnityEngine
     /// <summary>While enabled with blocksRaycasts off, pointer commands don't reach the objects under it.</summary>
     public class CanvasGroup : Behaviour
     {
-        [field: SerializeField] public float alpha { get; set; } = 1f;
-        [field: SerializeField] public bool interactable { get; set; } = true;
         [field: SerializeField] public bool blocksRaycasts { get; set; } = true;
 
         protected internal override string Describe()
         {
-            return "CanvasGroup alpha=" + alpha.ToString(System.Globalization.CultureInfo.InvariantCulture)
-                + " interactable=" + StandIn.UiCommands.Flag(interactable)
-                + " blocksRaycasts=" + StandIn.UiCommands.Flag(blocksRaycasts);
+            return "CanvasGroup blocksRaycasts=" + StandIn.UiCommands.Flag(blocksRaycasts);
         }
     }
 }

@@ -51,17 +51,7 @@ namespace UnityEngine.UI
             set => m_Interactable = value;
         }
 
-        public Graphic targetGraphic
-        {
-            get => m_TargetGraphic;
-            set => m_TargetGraphic = value;
-        }
-
-        public Image image
-        {
-            get => m_TargetGraphic as Image;
-            set => m_TargetGraphic = value;
-        }
+        public Image image => m_TargetGraphic as Image;
 
         /// <summary>The nearest active interactable Selectable below this one, else null.</summary>
         public Selectable FindSelectableOnDown()
@@ -120,11 +110,7 @@ namespace UnityEngine.UI
 
         [SerializeField] private ButtonClickedEvent m_OnClick = new ButtonClickedEvent();
 
-        public ButtonClickedEvent onClick
-        {
-            get => m_OnClick;
-            set => m_OnClick = value;
-        }
+        public ButtonClickedEvent onClick => m_OnClick;
 
         /// <summary>The click itself: onClick runs when the button is active and interactable.</summary>
         internal void Press()
@@ -143,16 +129,9 @@ namespace UnityEngine.UI
         {
         }
 
-        [SerializeField] private float m_MinValue;
         [SerializeField] private float m_MaxValue = 1f;
         [SerializeField] private float m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
-
-        public float minValue
-        {
-            get => m_MinValue;
-            set { m_MinValue = value; Set(m_Value); }
-        }
 
         public float maxValue
         {
@@ -160,22 +139,18 @@ namespace UnityEngine.UI
             set { m_MaxValue = value; Set(m_Value); }
         }
 
-        /// <summary>Clamped to minValue..maxValue; a change fires onValueChanged.</summary>
+        /// <summary>Clamped to 0..maxValue; a change fires onValueChanged.</summary>
         public float value
         {
             get => m_Value;
             set => Set(value);
         }
 
-        public SliderEvent onValueChanged
-        {
-            get => m_OnValueChanged;
-            set => m_OnValueChanged = value;
-        }
+        public SliderEvent onValueChanged => m_OnValueChanged;
 
         private void Set(float input)
         {
-            float newValue = Mathf.Clamp(input, m_MinValue, m_MaxValue);
+            float newValue = Mathf.Clamp(input, 0f, m_MaxValue);
             if (m_Value == newValue)
             {
                 return;
@@ -188,22 +163,14 @@ namespace UnityEngine.UI
         protected internal override string Describe()
         {
             return "Slider value=" + m_Value.ToString(CultureInfo.InvariantCulture)
-                + " (" + m_MinValue.ToString(CultureInfo.InvariantCulture) + ".."
-                + m_MaxValue.ToString(CultureInfo.InvariantCulture) + ") interactable=" + UiCommands.Flag(interactable);
+                + " (0.." + m_MaxValue.ToString(CultureInfo.InvariantCulture) + ") interactable=" + UiCommands.Flag(interactable);
         }
     }
 
     /// <summary>A click starts editing (shown as `editing` until it loses the selection).</summary>
     public class InputField : Selectable, IPointerClickHandler
     {
-        [SerializeField] private string m_Text = "";
         private bool _editing;
-
-        public string text
-        {
-            get => m_Text;
-            set => m_Text = value ?? "";
-        }
 
         public void OnPointerClick(PointerEventData eventData)
         {
@@ -220,7 +187,7 @@ namespace UnityEngine.UI
 
         protected internal override string Describe()
         {
-            return "InputField " + UiCommands.Quote(m_Text) + " interactable=" + UiCommands.Flag(interactable)
+            return "InputField interactable=" + UiCommands.Flag(interactable)
                 + (_editing ? " editing" : "");
         }
     }
@@ -229,16 +196,11 @@ namespace UnityEngine.UI
     {
         [SerializeField] private RectOffset m_Padding = new RectOffset();
 
-        public RectOffset padding
-        {
-            get => m_Padding;
-            set => m_Padding = value;
-        }
+        public RectOffset padding => m_Padding;
 
         protected internal override string Describe()
         {
-            return "VerticalLayoutGroup padding left=" + m_Padding.left + " right=" + m_Padding.right
-                + " top=" + m_Padding.top + " bottom=" + m_Padding.bottom;
+            return "VerticalLayoutGroup padding bottom=" + m_Padding.bottom;
         }
     }
 }
@@ -248,9 +210,6 @@ namespace UnityEngine
     [Serializable]
     public class RectOffset
     {
-        [field: SerializeField] public int left { get; set; }
-        [field: SerializeField] public int right { get; set; }
-        [field: SerializeField] public int top { get; set; }
         [field: SerializeField] public int bottom { get; set; }
     }
 }

@@ -9,32 +9,19 @@ using UnityEngine.UI;
 
 namespace StandIn
 {
-    public static class UiCommands
+    internal static class UiCommands
     {
-        private static bool _hooked;
-
-        /// <summary>Registers click, hover, leave, mouse, key and slider on the Player.</summary>
-        public static void Register()
+        /// <summary>Registers click, hover, leave, mouse, key and slider on the Player (once, from its static constructor).</summary>
+        internal static void Register()
         {
-            if (!_hooked)
-            {
-                _hooked = true;
-                Player.BeforeFrame += Input.BeginFrame;
-                Player.AfterFrame += Input.EndFrame;
-            }
-
+            Player.BeforeFrame += Input.BeginFrame;
+            Player.AfterFrame += Input.EndFrame;
             Player.RegisterCommand("click", "click NAME", args => Click(NameOf(args, 0)));
             Player.RegisterCommand("hover", "hover NAME", args => Hover(NameOf(args, 0)));
             Player.RegisterCommand("leave", "leave NAME", args => Leave(NameOf(args, 0)));
             Player.RegisterCommand("mouse", "mouse X Y", Mouse);
             Player.RegisterCommand("key", "key KEY", Key);
             Player.RegisterCommand("slider", "slider NAME VALUE", Slide);
-        }
-
-        /// <summary>Forgets pressed keys and the mouse position (for Player.Reset).</summary>
-        internal static void Reset()
-        {
-            Input.Clear();
         }
 
         internal static string Quote(string text)
@@ -215,12 +202,6 @@ namespace StandIn
                         break;
                     case EventTriggerType.PointerExit when receiver is IPointerExitHandler handler:
                         Guard(() => handler.OnPointerExit(data));
-                        break;
-                    case EventTriggerType.PointerDown when receiver is IPointerDownHandler handler:
-                        Guard(() => handler.OnPointerDown(data));
-                        break;
-                    case EventTriggerType.PointerUp when receiver is IPointerUpHandler handler:
-                        Guard(() => handler.OnPointerUp(data));
                         break;
                     case EventTriggerType.PointerClick when receiver is IPointerClickHandler handler:
                         Guard(() => handler.OnPointerClick(data));

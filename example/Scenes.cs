@@ -290,6 +290,8 @@ namespace Example
                 data.test = true;
                 data.dataHandlerType = wholeDataSet;
                 data.testValueMaxDeviancePerRandom = 0.05f;
+                if (wholeDataSet)
+                    ColoredButton("Replay", page, "Replay").onClick.AddListener(data.PlaytrainerData);
             }
         }
 
@@ -315,6 +317,7 @@ namespace Example
             Serialize(notificationBehavior, "dialogTime", 3f);
             Serialize(notificationBehavior, "DialogType", DialogType.Notification);
             Serialize(notificationBehavior, "dialogText", Add<Text>(Obj("Notification Text", notification)));
+            ColoredButton("Close Notification", notification, "Close");
             notification.SetActive(false);
             handler.notificationPrefab = notification;
 

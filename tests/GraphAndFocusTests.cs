@@ -34,6 +34,8 @@ namespace Tests
             Assert.Equal(0, recorded.playIndex);
             Player.Frame();
             Assert.Equal(recorded.trainerData.GetRange(0, 300), recorded.shownData);
+            World.Type("click Replay");
+            Assert.Equal(0, recorded.playIndex);
             Assert.Equal(149, live.shownData.Count);
             Assert.Equal(144, live.shownData.FindIndex(value => value != 0f));
 

@@ -104,8 +104,8 @@ namespace Tests
             World.Until(() => Led(device) == (255, 0, 0));
             World.Until(() => Led(device) == (0, 255, 0));
             World.Until(() => Led(device) == (0, 0, 255));
-            // Red sent and nothing queued after it, so the stop comes before the next colour.
-            World.Until(() => Led(device) == (255, 0, 0) && pedal.analogService.DAO.IsQueueEmptyAndTasksDone());
+            // Nothing queued or in flight, then red on the device: the stop comes before the next colour.
+            World.Until(() => pedal.analogService.DAO.IsQueueEmptyAndTasksDone() && Led(device) == (255, 0, 0));
             World.Type("click LED Test Off");
             World.Settle(pedal);
             World.Type("frames 60");

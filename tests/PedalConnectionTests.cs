@@ -128,6 +128,27 @@ namespace Tests
             Assert.Contains("Initialize called on Invicta Pedals from outside of constructor!", ErrorInformer.errors);
             World.Until(() => pedal.AnalogSettings.AnalogPins[0].CalibrationMax == 2500);
             World.Until(() => !pedal.initializingCurrently);
+
+            // Still connected, selected and answering: the brake reaches the model.
+            World.Type("click Pedal Button", "pedal 1 2250");
+            ModelHandlerPedals model = World.Get<ModelHandlerPedals>("Pedal Model");
+            World.Until(() => Near(model.brake.localPosition.y, -5f));
+            Assert.Equal(new[] { pedal }, GlobalDeviceManager.GetAllDevicesOfType<SimSportsPedal>());
+            Assert.Single(ErrorInformer.errors);
+        }
+
+        [Fact]
+        public void ReplugWithoutFramesBetweenConnectsTheNewPedal()
+        {
+            World.Start();
+            SimSportsPedal old = World.Plug("invicta");
+            World.Type("unplug invicta", "plug invicta");
+            World.Until(() => PedalDeviceHolder.instance.selectedPedalInvicta != old && PedalDeviceHolder.instance.selectedPedalInvicta?.initialized == true);
+
+            World.Type("click Pedal Button", "pedal 1 2250");
+            ModelHandlerPedals model = World.Get<ModelHandlerPedals>("Pedal Model");
+            World.Until(() => Near(model.brake.localPosition.y, -5f));
+            Assert.Single(GlobalDeviceManager.GetAllDevicesOfType<SimSportsPedal>());
         }
 
         [Fact]

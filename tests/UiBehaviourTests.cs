@@ -34,6 +34,10 @@ namespace Tests
             Assert.Equal("Template time", Text("Notification Text"));
             World.Type("frames 15");
             Assert.Null(World.Find("Notification(Clone)"));
+
+            DialogBoxHandler.AddToNotificationQueue("Closed early");
+            World.Type("frames 1", "click Close Notification", "frames 1");
+            Assert.Null(World.Find("Notification(Clone)"));
         }
 
         [Fact]

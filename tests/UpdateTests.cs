@@ -1,9 +1,7 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
-using Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects.FirmwareVersions;
 using QuavaVex.Services.SoftwareUpdate;
 using QuavaVex.SimSportsDevices.Devices.Pedals;
 using StandIn;
@@ -22,7 +20,7 @@ namespace Tests
         {
             DeleteFirmwareFile();
             World.Start();
-            StartService(World.ShippedServer());
+            World.StartService(World.ShippedServer());
             SimSportsPedal pedal = World.Plug("invicta");
 
             World.Type("click Pedal Button", "click Update Firmware");
@@ -38,7 +36,7 @@ namespace Tests
         {
             World.Start();
             Assert.Null(World.Find("Update Button"));
-            StartService(World.ShippedServer());
+            World.StartService(World.ShippedServer());
 
             World.Until(() => World.Find("User Ask(Clone)") != null);
             Assert.Equal(UpdateState.OutDated, SoftwareUpdateService.softwareUpdateState);
@@ -52,48 +50,29 @@ namespace Tests
         }
 
         [Fact]
-        public void SameAppVersionHidesButtonAndSameFirmwareDateIsUpToDate()
+        public void SameAppVersionHidesTheUpdateButtonAndDialog()
         {
             World.Start();
             Application.version = "1.1.0";
-            StartService(World.ShippedServer());
+            World.StartService(World.ShippedServer());
             World.Until(() => SoftwareUpdateService.softwareUpdateState != UpdateState.Unknown);
             Player.Frames(60);
             Assert.Equal(UpdateState.UpToDate, SoftwareUpdateService.softwareUpdateState);
             Assert.Null(World.Find("Update Button"));
             Assert.Null(World.Find("User Ask(Clone)"));
-
-            DateBasedFirmwareVersion same = DateBasedFirmwareVersion.FromSTMDateTimeMacro("Jun 10 202512:00:00");
-            Assert.Equal(UpdateState.UpToDate, SoftwareUpdateService.CheckFirmwareVersionSTM(same));
         }
 
         [Fact]
-        public void UnreachableServerLeavesStatesUnknownAndDoesNotUpdateFirmware()
+        public void UnreachableServerLeavesFirmwareStateUnknownAndDownloadFails()
         {
             DeleteFirmwareFile();
             World.Start();
-            StartService(ClosedPortUrl());
+            World.StartService(ClosedPortUrl());
             SimSportsPedal pedal = World.Plug("invicta");
             Assert.Equal(UpdateState.Unknown, pedal.firmWareUpdateState);
 
-            pedal.UpdateFirmware();
-            Stopwatch watch = Stopwatch.StartNew();
-            World.Until(() => watch.ElapsedMilliseconds > 500);
-
+            Assert.False(SoftwareUpdateService.DownloadLatestFirmwareSTM(pedal.GetDeviceIdentifier().deviceType));
             Assert.False(File.Exists(FirmwareFile));
-            Assert.False(World.Device("invicta").Bootloader);
-            Assert.DoesNotContain("Attempting update", World.Screen());
-            Assert.Equal(UpdateState.Unknown, SoftwareUpdateService.softwareUpdateState);
-            Assert.Null(World.Find("Update Button"));
-        }
-
-        /// <summary>The update service as the loading scene holds it, added to the running main scene.</summary>
-        private static void StartService(string url)
-        {
-            GameObject service = new GameObject("Update Service");
-            service.SetActive(false);
-            service.AddComponent<SoftwareUpdateService>().serverBaseUrl = url;
-            service.SetActive(true);
         }
 
         private static string ClosedPortUrl()

@@ -34,6 +34,9 @@ namespace Tests
         {
             HidDevices.RegisterCommands();
             HidDevices.UnplugAll();
+            // Its Awake gives the static checks the shipped server, whichever test ran before;
+            // the reset drops it before its Start, so no app version check runs.
+            StartService(ShippedServer());
             Player.Reset();
             Player.Paced = false;
             Output = new StringWriter();
@@ -52,6 +55,15 @@ namespace Tests
         public static string ShippedServer()
         {
             return shippedServerUrl ??= UpdateServer.Start(Path.Combine(AppContext.BaseDirectory, "UpdateServerFiles"), 0);
+        }
+
+        /// <summary>The update service as the loading scene holds it, added to the running scene.</summary>
+        public static void StartService(string url)
+        {
+            GameObject service = new GameObject("Update Service");
+            service.SetActive(false);
+            service.AddComponent<SoftwareUpdateService>().serverBaseUrl = url;
+            service.SetActive(true);
         }
 
         /// <summary>Runs frames until the condition holds (device threads work in real time).</summary>

@@ -70,6 +70,12 @@ namespace StandIn.Hid
         public byte Red = 255, Green = 57, Blue = 0;
         public readonly Pin[] Pins = { new Pin(1000, 3000), new Pin(500, 4000), new Pin(1000, 3000) };
 
+        /// <summary>
+        /// Pedals made so far; each gets the next instance number in its path, as the OS numbers a
+        /// re-attached device.
+        /// </summary>
+        private static int instances;
+
         private readonly object sync = new object();
         private readonly List<Connection> connections = new List<Connection>();
         private bool unplugged;
@@ -93,7 +99,8 @@ namespace StandIn.Hid
             if (!modelIds.TryGetValue(model, out string id))
                 throw new ArgumentException("unknown pedal model " + model, nameof(model));
             Model = model;
-            Path = @"\\?\hid#" + id + @"#7&1a2b3c4d&0&0000#{4d1e55b2-f16f-11cf-88cb-001111000030}";
+            int instance = Interlocked.Increment(ref instances);
+            Path = @"\\?\hid#" + id + @"#7&1a2b3c4d&0&" + instance.ToString("x4") + "#{4d1e55b2-f16f-11cf-88cb-001111000030}";
         }
 
         /// <summary>

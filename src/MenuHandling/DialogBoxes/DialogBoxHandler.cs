@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Concurrent;
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace MenuHandling.DialogBoxes
 {
@@ -43,6 +44,7 @@ namespace MenuHandling.DialogBoxes
         {
             DialogBoxBehavior dialog = SpawnDialog(notificationPrefab);
             dialog.SetDialogText(text);
+            dialog.GetComponentInChildren<Button>()?.onClick.AddListener(dialog.OnDestroyButtonClick);
             if (time != 0)
             {
                 dialog.SetDialogTime(time);

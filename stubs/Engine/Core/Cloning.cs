@@ -100,7 +100,7 @@ namespace StandIn
                 : RuntimeHelpers.GetUninitializedObject(t);
         }
 
-        internal static Object Instantiate(Object original, Transform parent, bool withParent)
+        internal static Object Instantiate(Object original, Transform parent)
         {
             if (original == null)
             {
@@ -116,12 +116,8 @@ namespace StandIn
             Lifecycle.BeginDefer();
             try
             {
-                clone = CloneTree(source, withParent ? parent : null, map);
+                clone = CloneTree(source, parent, map);
                 clone.name = source.name + "(Clone)";
-                if (!withParent)
-                {
-                    clone._transform.localPosition = source._transform.position;
-                }
                 foreach (KeyValuePair<Object, Object> pair in map)
                 {
                     if (pair.Key is Component from && !(from is Transform))

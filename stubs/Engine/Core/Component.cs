@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Component: something attached to a GameObject.
-using StandIn;
 
 namespace UnityEngine
 {
@@ -39,6 +38,25 @@ namespace UnityEngine
                 if (c != null)
                 {
                     return (T)(object)c;
+                }
+            }
+            return default(T);
+        }
+
+        /// <summary>The first T on this object, else on its children, depth first.</summary>
+        public T GetComponentInChildren<T>()
+        {
+            Component c = go.GetComponent(typeof(T));
+            if (c != null)
+            {
+                return (T)(object)c;
+            }
+            foreach (Transform child in go._transform.children)
+            {
+                T found = child.GetComponentInChildren<T>();
+                if (found != null)
+                {
+                    return found;
                 }
             }
             return default(T);

@@ -9,16 +9,16 @@ namespace UnityEngine
     public sealed class Coroutine
     {
         internal readonly MonoBehaviour owner;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal readonly IEnumerator routine;
         internal StandIn.Wait wait;
         internal int waitFrame;
         internal double resumeAt;
-        internal Func<bool> until;
         internal bool done;
 
-        internal Coroutine(MonoBehaviour owner)
+        internal Coroutine(MonoBehaviour owner, IEnumerator routine)
         {
             this.owner = owner;
+            this.routine = routine;
         }
     }
 
@@ -43,7 +43,6 @@ namespace StandIn
     {
         NextFrame,
         Seconds,
-        Until,
         EndOfFrame
     }
 
@@ -64,8 +63,7 @@ namespace StandIn
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            Coroutine co = new Coroutine(owner);
-            co.stack.Push(routine);
+            Coroutine co = new Coroutine(owner, routine);
             owner.routines.Add(co);
             all.Add(co);
             Step(co);
@@ -80,7 +78,7 @@ namespace StandIn
             }
         }
 
-        /// <summary>Resumes those waiting for a later frame (null, WaitForSeconds that ran out, another coroutine).</summary>
+        /// <summary>Resumes those waiting for a later frame (null, WaitForSeconds that ran out).</summary>
         internal static void ResumeFrameWaits()
         {
             foreach (Coroutine co in all.ToArray())
@@ -89,7 +87,7 @@ namespace StandIn
                 {
                     continue;
                 }
-                if ((co.wait == Wait.Seconds && Clock + 1e-5 < co.resumeAt) || (co.wait == Wait.Until && !co.until()))
+                if (co.wait == Wait.Seconds && Clock + 1e-5 < co.resumeAt)
                 {
                     continue;
                 }
@@ -116,63 +114,42 @@ namespace StandIn
             }
         }
 
-        /// <summary>Runs the routine to its next yield; a yielded IEnumerator runs nested, its parent going on when it ends.</summary>
+        /// <summary>Runs the routine to its next yield.</summary>
         private static void Step(Coroutine co)
         {
-            while (true)
+            bool moved;
+            try
             {
-                if (co.stack.Count == 0)
-                {
-                    Finish(co);
+                moved = co.routine.MoveNext();
+            }
+            catch (Exception e)
+            {
+                Debug.LogError(e);
+                Finish(co);
+                return;
+            }
+            if (co.done)
+            {
+                return;
+            }
+            if (!moved)
+            {
+                Finish(co);
+                return;
+            }
+            co.waitFrame = Time.frameCount;
+            switch (co.routine.Current)
+            {
+                case WaitForSeconds w:
+                    co.wait = Wait.Seconds;
+                    co.resumeAt = Clock + w.seconds;
                     return;
-                }
-                IEnumerator top = co.stack.Peek();
-                bool moved;
-                try
-                {
-                    moved = top.MoveNext();
-                }
-                catch (Exception e)
-                {
-                    Debug.LogError(e);
-                    Finish(co);
+                case WaitForEndOfFrame _:
+                    co.wait = Wait.EndOfFrame;
                     return;
-                }
-                if (co.done)
-                {
+                default:
+                    co.wait = Wait.NextFrame;
                     return;
-                }
-                if (!moved)
-                {
-                    co.stack.Pop();
-                    continue;
-                }
-                object yielded = top.Current;
-                co.waitFrame = Time.frameCount;
-                switch (yielded)
-                {
-                    case IEnumerator nested:
-                        co.stack.Push(nested);
-                        continue;
-                    case WaitForSeconds w:
-                        co.wait = Wait.Seconds;
-                        co.resumeAt = Clock + w.seconds;
-                        return;
-                    case WaitForEndOfFrame _:
-                        co.wait = Wait.EndOfFrame;
-                        return;
-                    case Coroutine other:
-                        co.wait = Wait.Until;
-                        co.until = () => other.done;
-                        return;
-                    case AsyncOperation op:
-                        co.wait = Wait.Until;
-                        co.until = () => op.isDone;
-                        return;
-                    default:
-                        co.wait = Wait.NextFrame;
-                        return;
-                }
             }
         }
 

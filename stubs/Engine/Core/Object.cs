@@ -1,5 +1,4 @@
 // Stand-in for Unity's UnityEngine.Object: base of everything the engine owns; a destroyed one equals null.
-using System;
 using StandIn;
 
 namespace UnityEngine
@@ -35,15 +34,10 @@ namespace UnityEngine
             Lifecycle.Destroy(obj);
         }
 
-        /// <summary>Clones a GameObject (or the GameObject of a component) with its children and components.</summary>
-        public static T Instantiate<T>(T original) where T : Object
-        {
-            return (T)Cloning.Instantiate(original, null, false);
-        }
-
+        /// <summary>Clones a GameObject (or the GameObject of a component) with its children and components under parent.</summary>
         public static T Instantiate<T>(T original, Transform parent) where T : Object
         {
-            return (T)Cloning.Instantiate(original, parent, true);
+            return (T)Cloning.Instantiate(original, parent);
         }
 
         public static bool operator ==(Object a, Object b)

@@ -13,8 +13,7 @@ namespace UnityEngine.EventSystems
         PointerExit = 1,
         PointerDown = 2,
         PointerUp = 3,
-        PointerClick = 4,
-        Select = 9
+        PointerClick = 4
     }
 
     public interface IPointerEnterHandler
@@ -67,8 +66,7 @@ namespace UnityEngine.EventSystems
             SetSelectedGameObject(selected, new BaseEventData(this));
         }
 
-        /// <summary>The new object's EventTrigger runs its Select entries; an InputField that loses the
-        /// selection stops editing.</summary>
+        /// <summary>An InputField that loses the selection stops editing.</summary>
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
             if (selected == _currentSelected)
@@ -83,14 +81,6 @@ namespace UnityEngine.EventSystems
             }
 
             _currentSelected = selected;
-            if (selected != null)
-            {
-                EventTrigger trigger = selected.GetComponent<EventTrigger>();
-                if (trigger != null && trigger.ActiveAndEnabled)
-                {
-                    trigger.Execute(EventTriggerType.Select, pointer);
-                }
-            }
         }
 
         protected virtual void OnEnable()

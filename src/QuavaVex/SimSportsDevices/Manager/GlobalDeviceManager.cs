@@ -82,12 +82,15 @@ namespace QuavaVex.SimSportsDevices.Manager
 
         /// <summary>
         /// Called by a device when it has finished initializing. The Added event is raised on the
-        /// main thread in the next Update.
+        /// main thread in the next Update. A device that is already connected (initialized again)
+        /// stays as it is; one in neither list (gone while initializing) throws.
         /// </summary>
         public static void MoveFromInitializingToConnected(SimSportsDevice device)
         {
             lock (devicesLock)
             {
+                if (connectedDevices.Contains(device))
+                    return;
                 if (!initializingDevices.Remove(device))
                     throw new InvalidOperationException(device.GetDeviceName() + " is not initializing");
                 connectedDevices.Add(device);

@@ -95,7 +95,6 @@ namespace StandIn
                 Lifecycle.Broadcast(m => m.LateUpdate, true);
                 Coroutines.ResumeEndOfFrame();
                 Lifecycle.RunDestroys();
-                Scenes.FinishUnloads();
                 AfterFrame?.Invoke();
             }
             finally

@@ -15,10 +15,10 @@ namespace UnityEngine.SceneManagement
             return Scenes.LoadLater(sceneName);
         }
 
-        /// <summary>Destroys the scene's objects at the end of this frame; isDone turns true then.</summary>
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
+        /// <summary>Destroys the scene's objects at the end of this frame.</summary>
+        public static void UnloadSceneAsync(string sceneName)
         {
-            return Scenes.Unload(sceneName);
+            Scenes.Unload(sceneName);
         }
     }
 }
@@ -30,7 +30,6 @@ namespace StandIn
         private static readonly Dictionary<string, Action> builders = new Dictionary<string, Action>();
         private static readonly List<string> loaded = new List<string>();
         private static readonly List<KeyValuePair<string, AsyncOperation>> pendingLoads = new List<KeyValuePair<string, AsyncOperation>>();
-        private static readonly List<AsyncOperation> pendingUnloads = new List<AsyncOperation>();
         private static string building;
 
         /// <summary>The scene new root objects join: the one being built, else the last loaded.</summary>
@@ -89,12 +88,12 @@ namespace StandIn
             }
         }
 
-        internal static AsyncOperation Unload(string name)
+        internal static void Unload(string name)
         {
             if (!loaded.Remove(name))
             {
                 Debug.LogError("Scene to unload is invalid: " + name);
-                return null;
+                return;
             }
             foreach (GameObject go in Lifecycle.objects)
             {
@@ -103,19 +102,6 @@ namespace StandIn
                     Object.Destroy(go);
                 }
             }
-            AsyncOperation op = new AsyncOperation();
-            pendingUnloads.Add(op);
-            return op;
-        }
-
-        /// <summary>Marks the unloads done once the frame's Destroys have run.</summary>
-        internal static void FinishUnloads()
-        {
-            foreach (AsyncOperation op in pendingUnloads)
-            {
-                op.isDone = true;
-            }
-            pendingUnloads.Clear();
         }
 
         internal static void Clear()
@@ -123,7 +109,6 @@ namespace StandIn
             builders.Clear();
             loaded.Clear();
             pendingLoads.Clear();
-            pendingUnloads.Clear();
             building = null;
         }
     }

@@ -61,12 +61,7 @@ namespace UnityEngine.EventSystems
 
         public GameObject currentSelectedGameObject => _currentSelected;
 
-        public void SetSelectedGameObject(GameObject selected)
-        {
-            SetSelectedGameObject(selected, new BaseEventData(this));
-        }
-
-        /// <summary>An InputField that loses the selection stops editing.</summary>
+        /// <summary>An InputField that loses the selection stops editing. The event data is not used.</summary>
         public void SetSelectedGameObject(GameObject selected, BaseEventData pointer)
         {
             if (selected == _currentSelected)
@@ -101,7 +96,7 @@ namespace UnityEngine.EventSystems
         {
             if (_currentSelected == null && m_FirstSelected != null)
             {
-                SetSelectedGameObject(m_FirstSelected);
+                SetSelectedGameObject(m_FirstSelected, null);
             }
         }
 

@@ -35,8 +35,9 @@ public class InputNavigator : MonoBehaviour
 
         if (_keyDown)
         {
-            // Assumes an object is selected and that it has a Selectable component.
-            Selectable next = system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown();
+            // With nothing selected, next stays null and the selection starts at the first object.
+            // A selected object is assumed to have a Selectable component.
+            Selectable next = system.currentSelectedGameObject == null ? null : system.currentSelectedGameObject.GetComponent<Selectable>().FindSelectableOnDown();
 
             if (next != null)
             {

@@ -46,6 +46,11 @@ public class IsDeviceConnected : MonoBehaviour
             Start();
     }
 
+    private void OnDestroy()
+    {
+        GlobalDeviceManager.DeviceChangedEvent -= OnDeviceAddedEvent;
+    }
+
     /// <summary>
     /// The handler only queues the type; Update applies the menu and dialog changes once per frame.
     /// </summary>

@@ -61,7 +61,7 @@ public class LEDColorPickerHSV : MonoBehaviour
         distanceFromCenter = Mathf.Sqrt(direction.x * direction.x + direction.y * direction.y);
         //Angle
         angle = Mathf.Atan2(direction.x, direction.y) * 180 / Mathf.PI;
-        // Atan2 returns -180..180, so negatives are shifted into 0..360; exactly 0 stays 0.
+        // Atan2 returns -180..180, so negatives are shifted into 0..360; exactly 0 becomes 360, the same hue.
         angle = angle > 0 ? angle : angle + 360;
         //Compensate Distance
         CalculateMinAndMaxDistance();
@@ -97,9 +97,8 @@ public class LEDColorPickerHSV : MonoBehaviour
     public void OnBrightnessSliderChanged()
     {
         CalculateBrightnessValue(brightnessSlider.value);
-        // Keeps hue and saturation from the current colour and replaces only value.
-        Color.RGBToHSV(colorRGB, out float H, out float S, out float V);
-        colorRGB = Color.HSVToRGB(H, S, brightnessValue);
+        // Keeps hue and saturation of the picker and replaces only value; black holds neither.
+        colorRGB = Color.HSVToRGB(angle / 360f, saturationNormalized, brightnessValue);
         // Renders one frame so the new brightness shows without holding a camera subscription.
         StartCoroutine(RTT3DCameraUtil.Render1Frame());
     }

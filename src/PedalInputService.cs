@@ -22,7 +22,6 @@ public class PedalInputService:MonoBehaviour
     {
         deviceHolder.PedalChangedEvent -= OnPedalChangedEvent;
         pollingAndLoggingService.StopPollingforUI();
-        enabled = false;
         Debug.Log("StopPollingforUI: OnDisable");
     }
     

@@ -57,6 +57,9 @@ namespace Tests
 
             World.Type("slider Brightness Slider 0.5");
             Near(new Color(0f, 0.5f, 0.5f), picker.colorRGB);
+            // Black on the way keeps the hue and saturation of the picker.
+            World.Type("slider Brightness Slider 0", "slider Brightness Slider 0.5");
+            Near(new Color(0f, 0.5f, 0.5f), picker.colorRGB);
 
             picker.SetColorAndPickerPositionFromHSV(new Color(0.25f, 0.5f, 0.8f));
             Near(Color.HSVToRGB(0.25f, 0.5f, 0.8f), picker.colorRGB);

@@ -114,6 +114,16 @@ namespace Tests
             Assert.True(Near(model.throttle.localPosition.y, -20f / 9f));
             World.Type("focus true");
             World.Until(() => Near(model.throttle.localPosition.y, -10f));
+
+            // Switched off and on again, the services poll again.
+            UnityEngine.GameObject services = World.Find("Pedal Services");
+            services.SetActive(false);
+            services.SetActive(true);
+            World.Type("pedal 0 2000");
+            World.Until(() => Near(model.throttle.localPosition.y, -20f / 9f));
+
+            // The request carries the input mode; the device answers only mode 3.
+            Assert.Equal(new byte[64], pedal.analogService.GetDeviceInput(2));
         }
 
         [Fact]

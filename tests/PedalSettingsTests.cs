@@ -62,27 +62,28 @@ namespace Tests
         [Fact]
         public void DeadzonesGoAsPercentOfTheRangeAndAbove45AreRefused()
         {
-            analog.SetDeadzoneMax(0, 10);
-            analog.SetDeadzoneMin(0, 5);
+            // Sent in units of the range 2000: 40 % is 800.
+            analog.SetDeadzoneMax(0, 40);
+            analog.SetDeadzoneMin(0, 35);
             World.Settle(pedal);
-            Assert.Equal((10, 5), (device.Pins[0].DeadzoneMaxPercent, device.Pins[0].DeadzoneMinPercent));
-            Assert.Equal((200, 10, 100, 5), (Pin(0).DeadzoneMax, Pin(0).DeadzoneMaxPercent, Pin(0).DeadzoneMin, Pin(0).DeadzoneMinPercent));
-            AssertEvent(DevicePropertyEventType.DeadzoneMax, 0, 200);
-            AssertEvent(DevicePropertyEventType.DeadzoneMin, 0, 100);
+            Assert.Equal((40, 35), (device.Pins[0].DeadzoneMaxPercent, device.Pins[0].DeadzoneMinPercent));
+            Assert.Equal((800, 40, 700, 35), (Pin(0).DeadzoneMax, Pin(0).DeadzoneMaxPercent, Pin(0).DeadzoneMin, Pin(0).DeadzoneMinPercent));
+            AssertEvent(DevicePropertyEventType.DeadzoneMax, 0, 800);
+            AssertEvent(DevicePropertyEventType.DeadzoneMin, 0, 700);
 
             analog.SetDeadzoneMax(0, 46);
             analog.SetDeadzoneMin(2, 60);
             World.Settle(pedal);
-            Assert.Equal((10, 0), (device.Pins[0].DeadzoneMaxPercent, device.Pins[2].DeadzoneMinPercent));
+            Assert.Equal((40, 0), (device.Pins[0].DeadzoneMaxPercent, device.Pins[2].DeadzoneMinPercent));
             World.Until(() => World.Screen().Contains("Deadzone max for Throttle too high: 46") && World.Screen().Contains("Deadzone min for Clutch too high: 60"));
 
             // One message; the deadzones are scaled by the new range 3600.
-            analog.SetCalibrationsAndDeadzones(1, 4100, 500, 15, 5, true);
+            analog.SetCalibrationsAndDeadzones(1, 4100, 500, 25, 20, true);
             World.Settle(pedal);
             SimulatedPedal.Pin brake = device.Pins[1];
-            Assert.Equal((4100, 500, 15, 5, true), (brake.CalibrationMax, brake.CalibrationMin, brake.DeadzoneMaxPercent, brake.DeadzoneMinPercent, brake.CurveActive));
-            Assert.Equal((4100, 500, 540, 180), (Pin(1).CalibrationMax, Pin(1).CalibrationMin, Pin(1).DeadzoneMax, Pin(1).DeadzoneMin));
-            Assert.Equal((15, 5, true), (Pin(1).DeadzoneMaxPercent, Pin(1).DeadzoneMinPercent, Pin(1).ResponseCurveActive));
+            Assert.Equal((4100, 500, 25, 20, true), (brake.CalibrationMax, brake.CalibrationMin, brake.DeadzoneMaxPercent, brake.DeadzoneMinPercent, brake.CurveActive));
+            Assert.Equal((4100, 500, 900, 720), (Pin(1).CalibrationMax, Pin(1).CalibrationMin, Pin(1).DeadzoneMax, Pin(1).DeadzoneMin));
+            Assert.Equal((25, 20, true), (Pin(1).DeadzoneMaxPercent, Pin(1).DeadzoneMinPercent, Pin(1).ResponseCurveActive));
             AssertEvent(DevicePropertyEventType.CalibrationsAndDeadzones, 1, null);
         }
 

@@ -175,6 +175,9 @@ namespace Tests
             Assert.Equal("Name Field", events.currentSelectedGameObject.name);
             World.Type("key A", "frames 1");
             Assert.Equal("Name Field", events.currentSelectedGameObject.name);
+            // With nothing selected, Tab starts at the first field.
+            World.Type("click Ninja", "key Tab", "frames 1");
+            Assert.Equal("Name Field", events.currentSelectedGameObject.name);
         }
 
         [Fact]

@@ -337,6 +337,9 @@ namespace StandIn.Hid
         {
             if (request[2] == 0x10)
             {
+                // Inputs in mode 3 only: every kind of value for every pin.
+                if (request[3] != 0x03)
+                    return false;
                 PutInputs(reply);
                 return true;
             }
@@ -434,14 +437,14 @@ namespace StandIn.Hid
         }
 
         /// <summary>
-        /// Deadzones arrive as percent times the calibrated range and are kept as percent.
+        /// Deadzones arrive in units of the calibrated range and are kept as percent of it.
         /// </summary>
         private static int ToPercent(int value, Pin pin)
         {
             int range = pin.CalibrationMax - pin.CalibrationMin;
             if (range <= 0)
                 return 0;
-            return (int)Math.Round((double)value / range, MidpointRounding.AwayFromZero);
+            return (int)Math.Round(value * 100.0 / range, MidpointRounding.AwayFromZero);
         }
 
         /// <summary>

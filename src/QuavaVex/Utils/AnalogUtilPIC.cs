@@ -58,12 +58,12 @@ namespace QuavaVex.Utils
         }
 
         // Gets the current raw analog inputs
-        public static byte[] CreateGetAnalogInputsDataPackage()
+        public static byte[] CreateGetAnalogInputsDataPackage(int mode)
         {
-            // Not tied to one pin; the fourth byte is a fixed value rather than a pin number.
+            // Not tied to one pin; the fourth byte is the input mode rather than a pin number.
             return CreateCommandPackage(ZERO_INDEXED, 0, new byte[]
             {
-                0x02, 0x31, 0x10, 0x03
+                0x02, 0x31, 0x10, (byte) mode
             });
         }
 

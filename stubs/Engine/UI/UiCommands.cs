@@ -85,10 +85,11 @@ namespace StandIn
             Send(target, EventTriggerType.PointerEnter, data);
             Send(target, EventTriggerType.PointerDown, data);
 
+            // As the engine's input module does, a press on anything but an interactable Selectable clears the selection.
             Selectable selectable = target.GetComponent<Selectable>();
-            if (selectable != null && selectable.ActiveAndEnabled && selectable.interactable && EventSystem.current != null)
+            if (EventSystem.current != null)
             {
-                EventSystem.current.SetSelectedGameObject(target, data);
+                EventSystem.current.SetSelectedGameObject(selectable != null && selectable.ActiveAndEnabled && selectable.interactable ? target : null, data);
             }
 
             Send(target, EventTriggerType.PointerUp, data);

@@ -213,13 +213,12 @@ namespace QuavaVex.Services.Analog
                 MenuHandling.DialogBoxes.DialogBoxHandler.AddToNotificationQueue($"Deadzone min for {(PedalPin)pinNum} too high: {Value}");
                 return;
             }
-            // The limit of 45 is checked before this scaling, so it applies to the caller's value,
-            // not the sent one. The cast keeps only the low 16 bits of the product: 45 * 2000 =
-            // 90000 is sent as 24464. The range used is the one cached now, when the action is
-            // queued, not when it runs.
+            // The limit of 45 is checked before this scaling, so it applies to the caller's percent,
+            // not the sent value: 45 % of a 2000 range is sent as 900. The range used is the one
+            // cached now, when the action is queued, not when it runs.
             ushort expectedValue = Value;
             if (processorType == ProcessorType.STM)
-                Value = (ushort)(Value * pin.CalibratedRange);
+                Value = (ushort)ConverterUtil.MultiplyWithIntegerPercentage(pin.CalibratedRange, Value);
             Action setDeadzoneMin = () =>
             {
                 DAO.SendDataNoRead(AnalogUtilPIC.CreateSetDeadzoneMinDataPackage(pinNum, Value), 0);
@@ -239,7 +238,7 @@ namespace QuavaVex.Services.Analog
                 return;
             }
             if (processorType == ProcessorType.STM)
-                Value = (ushort)(Value * pin.CalibratedRange);
+                Value = (ushort)ConverterUtil.MultiplyWithIntegerPercentage(pin.CalibratedRange, Value);
             Action setDeadzoneMax = () =>
             {
                 DAO.SendDataNoRead(AnalogUtilPIC.CreateSetDeadzoneMaxDataPackage(pinNum, Value), 0);
@@ -262,8 +261,8 @@ namespace QuavaVex.Services.Analog
                 // deadzones change together in this one message. With max 4000 and min 1000 the
                 // range is 3000.
                 int calibratedRange = calibrationMax - calibrationMin;
-                deadzoneMax = (ushort)(deadzoneMax * calibratedRange);
-                deadzoneMin = (ushort)(deadzoneMin * calibratedRange);
+                deadzoneMax = (ushort)ConverterUtil.MultiplyWithIntegerPercentage(calibratedRange, deadzoneMax);
+                deadzoneMin = (ushort)ConverterUtil.MultiplyWithIntegerPercentage(calibratedRange, deadzoneMin);
             }
             Action setCalibrationMin = () =>
             {
@@ -557,7 +556,7 @@ namespace QuavaVex.Services.Analog
         {
             // Runs immediately on the caller's thread, outside DAO.queue, so it is not ordered
             // with queued commands.
-            return DAO.SendDataWithReturn(AnalogUtilPIC.CreateGetAnalogInputsDataPackage(), 0);
+            return DAO.SendDataWithReturn(AnalogUtilPIC.CreateGetAnalogInputsDataPackage(mode), 0);
         }
 
         /// <summary>

@@ -202,12 +202,13 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
         initialized = true;
         try
         {
-          // If moving the device to connected throws, it is disposed instead of being left half
-          // registered.
+          // If moving the device to connected throws, the exception is reported and the device is
+          // disposed instead of being left half registered.
           GlobalDeviceManager.MoveFromInitializingToConnected(this);
         }
-        catch (Exception)
+        catch (Exception e)
         {
+          ErrorInformer.AddException(e);
           Dispose();
         }
       });
@@ -271,7 +272,7 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
         if (!System.IO.File.Exists(firmwareFolder + "SilentCMD.exe") || !System.IO.File.Exists(firmwareFolder + "Invicta_DFU.bat"))
           return;
         
-        Process p = new Process();
+        using Process p = new Process();
         p.StartInfo.CreateNoWindow = true;
         p.StartInfo.WorkingDirectory = firmwareFolder;
         p.StartInfo.FileName = "SilentCMD.exe";

@@ -95,7 +95,7 @@ namespace QuavaVex.Services.Analog
             {
                 return pin.CalibrationMin;
             }
-            Action returnCalibrationMax = () =>
+            Action returnCalibrationMin = () =>
             {
                 byte[] returnData = DAO.SendDataWithReturn(AnalogUtilPIC.CreateGetCalibrationMinDataPackage(pinNum), 0);
                 int calibrationMin = returnData[2] << 8 | returnData[3];
@@ -108,7 +108,7 @@ namespace QuavaVex.Services.Analog
                 }
                 pin.CalibrationMin = calibrationMin;
             };
-            DAO.queue.Enqueue(returnCalibrationMax);
+            DAO.queue.Enqueue(returnCalibrationMin);
             return -1;
         }
 
@@ -184,7 +184,7 @@ namespace QuavaVex.Services.Analog
             {
                 return pin.DeadzoneMin;
             }
-            Action returnDeadzoneMax = () =>
+            Action returnDeadzoneMin = () =>
             {
                 byte[] returnData = DAO.SendDataWithReturn(AnalogUtilPIC.CreateGetDeadzoneMinDataPackage(pinNum), 0);
                 int deadzoneMin = returnData[2] << 8 | returnData[3];
@@ -199,7 +199,7 @@ namespace QuavaVex.Services.Analog
                     deadzoneMin = ConverterUtil.MultiplyWithIntegerPercentage(pin.CalibratedRange, deadzoneMin);
                 pin.DeadzoneMin = deadzoneMin;
             };
-            DAO.queue.Enqueue(returnDeadzoneMax);
+            DAO.queue.Enqueue(returnDeadzoneMin);
             return -1;
         }
 
@@ -264,13 +264,13 @@ namespace QuavaVex.Services.Analog
                 deadzoneMax = (ushort)ConverterUtil.MultiplyWithIntegerPercentage(calibratedRange, deadzoneMax);
                 deadzoneMin = (ushort)ConverterUtil.MultiplyWithIntegerPercentage(calibratedRange, deadzoneMin);
             }
-            Action setCalibrationMin = () =>
+            Action setCalibrationsAndDeadzones = () =>
             {
                 DAO.SendDataNoRead(AnalogUtilPIC.CreateSetCalibrationsAndDeadzonesDataPackage(pinNum, calibrationMax, calibrationMin, deadzoneMax, deadzoneMin, responseCurveActive), 0);
                 // The combined readback is queued whether or not the send reported success.
                 GetCalibrationsAndDeadzones(pinNum, true);
             };
-            DAO.queue.Enqueue(setCalibrationMin);
+            DAO.queue.Enqueue(setCalibrationsAndDeadzones);
         }
 
         public Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects.ReadOnlyAnalogPin GetCalibrationsAndDeadzones(int pinNum, bool forceCallToDevice = false)
@@ -280,7 +280,7 @@ namespace QuavaVex.Services.Analog
             {
                 return pin.GetCalibrationsAndDeadzone();
             }
-            Action returnCalibrationMax = () =>
+            Action returnCalibrationsAndDeadzones = () =>
             {
                 byte[] returnData = DAO.SendDataWithReturn(AnalogUtilPIC.CreateGetCalibrationsAndDeadzonesDataPackage(pinNum), 0);
 
@@ -303,7 +303,7 @@ namespace QuavaVex.Services.Analog
                 }
                 pin.SetCalibrationsAndDeadzones(calibrationMax, calibrationMin, deadzoneMax, deadzoneMin, responseCurveActive);
             };
-            DAO.queue.Enqueue(returnCalibrationMax);
+            DAO.queue.Enqueue(returnCalibrationsAndDeadzones);
             // A forced call returns null; the result arrives in the pin's cache after the queued
             // read runs.
             return null;
@@ -519,7 +519,7 @@ namespace QuavaVex.Services.Analog
         /// </summary>
         public void EnablePadDataWithAction()
         {
-            Action disablePadData = () => 
+            Action enablePadData = () => 
             {
                 // Enable internal device data
                 byte[] data = new byte[64];
@@ -531,7 +531,7 @@ namespace QuavaVex.Services.Analog
                     IsPadDataEnabled = true;
                 }
             };
-            DAO.queue.Enqueue(disablePadData);
+            DAO.queue.Enqueue(enablePadData);
         }
 
         /// <summary>

@@ -29,10 +29,10 @@ public class LEDToggleSwitch : MonoBehaviour
 		{
 			return;
 		}
-		var coveConvertSystemColorToUnityColor = PedalLEDController.ConvertSystemColorToUnityColor(PedalDeviceHolder.instance.selectedPedalInvicta.RGB);
+		var ledColor = PedalLEDController.ConvertSystemColorToUnityColor(PedalDeviceHolder.instance.selectedPedalInvicta.RGB);
 		// Black RGB means the LED is off, so the enabled CanvasGroup greys the controls, and
 		// blocksRaycasts false stops clicks from reaching them.
-		if (coveConvertSystemColorToUnityColor != UnityEngine.Color.black)
+		if (ledColor != UnityEngine.Color.black)
 		{
 			toggleButton.SetButtonState(true);
 			canvasGroup.enabled = false;

@@ -12,11 +12,11 @@ public class NinjaScript : MonoBehaviour
 
     private void Update()
     {
-        HejMedDig();
+        MoveOnArrowKeys();
 
     }
 
-    void HejMedDig()
+    void MoveOnArrowKeys()
     {
         // Up is checked first and returns, so holding both arrows moves up only.
         if (Input.GetKey(KeyCode.UpArrow))

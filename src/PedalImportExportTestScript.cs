@@ -7,11 +7,11 @@ public class PedalImportExportTestScript : MonoBehaviour
 {
 	public TextMeshProUGUI textField;
 	public PedalLEDController pedalLedController;
-	private string _test = "";
+	private string _pickedFilePath = "";
 
 	private void Update()
 	{
-		textField.text = _test;
+		textField.text = _pickedFilePath;
 	}
 
 	public void OnFileDialogOpenClicked()
@@ -29,7 +29,7 @@ public class PedalImportExportTestScript : MonoBehaviour
 				return;
 			}
 			
-			_test = strings[0];
+			_pickedFilePath = strings[0];
 		});
 	}
 

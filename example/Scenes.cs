@@ -133,7 +133,7 @@ namespace Example
                 animate.modelHandlerPedals = modelHandler;
             }
             BuildCalibrationWarning(settingsPage);
-            ColoredButton("Update Firmware", settingsPage, "Update firmware").onClick.AddListener(() => deviceHolder.selectedPedalInvicta?.UpdateFirmware());
+            ColoredButton("Update Firmware", settingsPage, "Update firmware").onClick.AddListener(() => deviceHolder.selectedPedal?.UpdateFirmware());
             BuildLedPage(ledPage, deviceHolder);
             BuildProfilesPage(profilesPage, pedalLedController);
             BuildTrainerPage(trainerPage);

@@ -13,7 +13,7 @@ public class GenericAnimatePedal : MonoBehaviour
     public float animationTime;
 
     PedalDeviceHolder deviceHolder;
-    private SimSportsPedal _pedalInvicta;
+    private SimSportsPedal _pedal;
     float newestInput;
     private PedalInputHolder[] pedalInputHolder;
 
@@ -24,18 +24,18 @@ public class GenericAnimatePedal : MonoBehaviour
     void OnEnable()
     {
         deviceHolder = PedalDeviceHolder.instance;
-        _pedalInvicta = deviceHolder.selectedPedalInvicta;
+        _pedal = deviceHolder.selectedPedal;
         // With no selected pedal nothing subscribes, so newestInput stays at its initial value.
-        if (_pedalInvicta == null)
+        if (_pedal == null)
             return;
         pedalPinInt = (int)pedalPin;
-        _pedalInvicta.propertyChangedEvent += OnPropertyChanged;
+        _pedal.propertyChangedEvent += OnPropertyChanged;
     }
     void OnDisable()
     {
-        if (_pedalInvicta == null)
+        if (_pedal == null)
             return;
-        _pedalInvicta.propertyChangedEvent -= OnPropertyChanged;
+        _pedal.propertyChangedEvent -= OnPropertyChanged;
     }
 
 
@@ -56,7 +56,7 @@ public class GenericAnimatePedal : MonoBehaviour
             pedalInputHolder = (PedalInputHolder[])args.value;
             // Uses the response-curve output when the curve is active for this pin, otherwise the
             // deadzone output.
-            if (_pedalInvicta.analogService.GetResponseCurveActiveState(pedalPinInt, false, false))
+            if (_pedal.analogService.GetResponseCurveActiveState(pedalPinInt, false, false))
             {
                 newestInput = PedalCalibrationController.Convert16BitValToUnityPercent(pedalInputHolder[pedalPinInt].responseCurve);
             }

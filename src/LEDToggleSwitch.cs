@@ -25,11 +25,11 @@ public class LEDToggleSwitch : MonoBehaviour
 		}
 		
 		// With no pedal selected, the switch and the greyed state are left as they were.
-		if (PedalDeviceHolder.instance?.selectedPedalInvicta == null)
+		if (PedalDeviceHolder.instance?.selectedPedal == null)
 		{
 			return;
 		}
-		var ledColor = PedalLEDController.ConvertSystemColorToUnityColor(PedalDeviceHolder.instance.selectedPedalInvicta.RGB);
+		var ledColor = PedalLEDController.ConvertSystemColorToUnityColor(PedalDeviceHolder.instance.selectedPedal.RGB);
 		// Black RGB means the LED is off, so the enabled CanvasGroup greys the controls, and
 		// blocksRaycasts false stops clicks from reaching them.
 		if (ledColor != UnityEngine.Color.black)

@@ -13,7 +13,7 @@ public class PedalDeviceHolder : MonoBehaviour
 {
     public static PedalDeviceHolder instance;
 
-    public SimSportsPedal selectedPedalInvicta;
+    public SimSportsPedal selectedPedal;
 
     public event EventHandler<DevicePropertyEventArgs> PedalChangedEvent;
 
@@ -41,7 +41,7 @@ public class PedalDeviceHolder : MonoBehaviour
     private void SelectPedal()
     {
         List<SimSportsPedal> pedals = GlobalDeviceManager.GetAllDevicesOfType<SimSportsPedal>();
-        if (selectedPedalInvicta != null && pedals.Contains(selectedPedalInvicta))
+        if (selectedPedal != null && pedals.Contains(selectedPedal))
         {
             return;
         }
@@ -50,14 +50,14 @@ public class PedalDeviceHolder : MonoBehaviour
 
     private void SetSelectedPedal(SimSportsPedal pedal)
     {
-        if (selectedPedalInvicta != null)
+        if (selectedPedal != null)
         {
-            selectedPedalInvicta.propertyChangedEvent -= OnPedalPropertyChanged;
+            selectedPedal.propertyChangedEvent -= OnPedalPropertyChanged;
         }
-        selectedPedalInvicta = pedal;
-        if (selectedPedalInvicta != null)
+        selectedPedal = pedal;
+        if (selectedPedal != null)
         {
-            selectedPedalInvicta.propertyChangedEvent += OnPedalPropertyChanged;
+            selectedPedal.propertyChangedEvent += OnPedalPropertyChanged;
         }
     }
 

@@ -35,7 +35,7 @@ public class PedalImportExportTestScript : MonoBehaviour
 
 	public void OnExportClicked()
 	{
-		var pedal = PedalDeviceHolder.instance.selectedPedalInvicta;
+		var pedal = PedalDeviceHolder.instance.selectedPedal;
 		// With no pedal selected, nothing is exported.
 		if (pedal == null)
 		{

@@ -4,7 +4,7 @@ using UnityEngine;
 public class PedalInputService:MonoBehaviour
     {
     public PedalDeviceHolder deviceHolder;
-    private SimSportsPedal _pedalInvicta = null;
+    private SimSportsPedal _pedal = null;
     public PollingAndLoggingService pollingAndLoggingService;
     
     private void OnEnable()
@@ -13,7 +13,7 @@ public class PedalInputService:MonoBehaviour
         // in OnDisable, so each enable attaches it once.
         deviceHolder = GetComponent<PedalDeviceHolder>();
         deviceHolder.PedalChangedEvent += OnPedalChangedEvent;
-        _pedalInvicta = deviceHolder.selectedPedalInvicta;
+        _pedal = deviceHolder.selectedPedal;
         pollingAndLoggingService.StartPollingforUI();
         Debug.Log("StartPollingforUI: OnEnable");
     }
@@ -52,7 +52,7 @@ public class PedalInputService:MonoBehaviour
     private void Start()
     {
         deviceHolder = GetComponent<PedalDeviceHolder>();
-        _pedalInvicta = deviceHolder.selectedPedalInvicta;
+        _pedal = deviceHolder.selectedPedal;
     }
 
     

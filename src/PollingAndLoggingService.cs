@@ -27,7 +27,7 @@ public class PollingAndLoggingService : MonoBehaviour
             return;
         }
 
-        SimSportsPedal pedal = PedalDeviceHolder.instance.selectedPedalInvicta;
+        SimSportsPedal pedal = PedalDeviceHolder.instance.selectedPedal;
         if (pedal == null || !pedal.initialized)
         {
             return;

@@ -79,13 +79,13 @@ namespace Tests
             World.Type("frames 2");
             Assert.True(PedalButtonOn);
             Assert.NotNull(World.Find("Pedal Panel"));
-            Assert.IsType<SimSportsPedalInvicta>(PedalDeviceHolder.instance.selectedPedalInvicta);
+            Assert.IsType<SimSportsPedalInvicta>(PedalDeviceHolder.instance.selectedPedal);
 
             World.Type("unplug invicta");
             World.Until(() => World.Find("Pedal Panel") == null);
             Assert.False(PedalButtonOn);
             Assert.Null(World.Find("Tooltip"));
-            Assert.Null(PedalDeviceHolder.instance.selectedPedalInvicta);
+            Assert.Null(PedalDeviceHolder.instance.selectedPedal);
         }
 
         [Fact]
@@ -153,7 +153,7 @@ namespace Tests
             World.Start();
             SimSportsPedal old = World.Plug("invicta");
             World.Type("unplug invicta", "plug invicta");
-            World.Until(() => PedalDeviceHolder.instance.selectedPedalInvicta != old && PedalDeviceHolder.instance.selectedPedalInvicta?.initialized == true);
+            World.Until(() => PedalDeviceHolder.instance.selectedPedal != old && PedalDeviceHolder.instance.selectedPedal?.initialized == true);
 
             World.Type("click Pedal Button", "pedal 1 2250");
             ModelHandlerPedals model = World.Get<ModelHandlerPedals>("Pedal Model");

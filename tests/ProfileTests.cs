@@ -38,7 +38,7 @@ namespace Tests
                 Assert.Contains("<PedalClass>Invicta</PedalClass>", xml);
 
                 World.Type("unplug invicta");
-                World.Until(() => PedalDeviceHolder.instance.selectedPedalInvicta == null);
+                World.Until(() => PedalDeviceHolder.instance.selectedPedal == null);
                 SimSportsPedal pedal = OpenProfiles("forte");
                 Player.In = new StringReader(path + "\n");
                 World.Type("click Import Profile");
@@ -75,7 +75,7 @@ namespace Tests
                 Export(path);
                 PedalImportExportTestScript profiles = World.Get<PedalImportExportTestScript>("Profiles");
                 World.Type("unplug invicta");
-                World.Until(() => PedalDeviceHolder.instance.selectedPedalInvicta == null);
+                World.Until(() => PedalDeviceHolder.instance.selectedPedal == null);
 
                 Player.In = new StringReader(missing + "\n");
                 profiles.OnExportClicked();

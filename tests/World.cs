@@ -93,8 +93,8 @@ namespace Tests
         public static SimSportsPedal Plug(string model)
         {
             Type("plug " + model);
-            Until(() => PedalDeviceHolder.instance.selectedPedalInvicta != null && PedalDeviceHolder.instance.selectedPedalInvicta.initialized);
-            return PedalDeviceHolder.instance.selectedPedalInvicta;
+            Until(() => PedalDeviceHolder.instance.selectedPedal != null && PedalDeviceHolder.instance.selectedPedal.initialized);
+            return PedalDeviceHolder.instance.selectedPedal;
         }
 
         /// <summary>Waits until the pedal's queued commands have all run.</summary>

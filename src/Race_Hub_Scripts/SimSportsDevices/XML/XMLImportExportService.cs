@@ -41,7 +41,7 @@ namespace Race_Hub_Scripts.SimSportsDevices.XML
             {
                 profile = (SimSportsPedalProfileXML) serializer.Deserialize(stream);
             }
-            PedalDeviceHolder.instance.selectedPedalInvicta?.ApplyProfile(profile);
+            PedalDeviceHolder.instance.selectedPedal?.ApplyProfile(profile);
         }
     }
 }

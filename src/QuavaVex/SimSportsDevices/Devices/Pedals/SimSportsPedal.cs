@@ -262,7 +262,7 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
         
         // The bootloader command goes to the pedal selected in the holder, not necessarily to this
         // instance. It is skipped when nothing is selected.
-        PedalDeviceHolder.instance.selectedPedalInvicta?.analogService.SetBootLoaderMode();
+        PedalDeviceHolder.instance.selectedPedal?.analogService.SetBootLoaderMode();
         
         // Run FW update tool
         string installFolderPath = SoftwareUpdateService.GetInstallFolderPath();

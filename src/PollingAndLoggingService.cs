@@ -1,4 +1,5 @@
 using Assets.Race_Hub_Scripts.SimSportsDevices.DataObjects;
+using QuavaVex.Services.Analog;
 using QuavaVex.SimSportsDevices.Devices.Pedals;
 using UnityEngine;
 
@@ -35,7 +36,7 @@ public class PollingAndLoggingService : MonoBehaviour
 
         // Reply: 02 31, then per pin raw, linearized, calibrated, deadzone and response curve,
         // 16-bit high byte first, from byte 2.
-        byte[] data = pedal.analogService.GetDeviceInput(3);
+        byte[] data = pedal.analogService.GetDeviceInput((int)Enums.GetAnalogInputs.Raw_Cal_Dead_ResponseCurve);
         if (data[0] != 0x02 || data[1] != 0x31)
         {
             return;

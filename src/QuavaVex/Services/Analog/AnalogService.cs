@@ -391,9 +391,9 @@ namespace QuavaVex.Services.Analog
             Action setFullResponseCurve = () =>
             {
                 byte[] data = new byte[64];
-                data[0] = 0x02;
-                data[1] = 0x30;
-                data[2] = 0x10;
+                data[0] = (byte)Enums.DeviceCollection.General;
+                data[1] = (byte)Enums.SubFunctions.Set_Analog_Options;
+                data[2] = (byte)Enums.SetAnalogOptions.Set_Response_Curve_Full;
                 data[3] = (byte)pinNum;
                 for (int i = 0; i < responseCurve.GetLength(1); i++)
                 {
@@ -640,9 +640,8 @@ namespace QuavaVex.Services.Analog
     }
 
     /// <summary>
-    /// Wire values for the device protocol. SetFullResponseCurveSTM writes General,
-    /// Set_Analog_Options and Set_Response_Curve_Full as literal bytes, so changing a value here
-    /// does not change what that method sends.
+    /// Wire values for the device protocol. AnalogUtilPIC and LEDUtilPIC write their bytes as
+    /// literals, so changing a value here does not change what they send.
     /// </summary>
     public class Enums
     {

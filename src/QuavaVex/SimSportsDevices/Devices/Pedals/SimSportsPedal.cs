@@ -65,9 +65,8 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
         if (clutchConnected != value)
         {
           clutchConnected = value;
-          // Raised only on a real change, so setting the same value twice sends no event. The 2 is
-          // the pin index passed with the event.
-          OnPropertyChangedEvent(new DevicePropertyEventArgs(DevicePropertyEventType.ClutchConnection, 2, clutchConnected));
+          // Raised only on a real change, so setting the same value twice sends no event.
+          OnPropertyChangedEvent(new DevicePropertyEventArgs(DevicePropertyEventType.ClutchConnection, PedalPin.Clutch.EnumToInt(), clutchConnected));
         }
       }
     }
@@ -297,7 +296,7 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
       ApplyProfileToAxis(profileXML.clutch, PedalPin.Clutch);
       // Brake calibration max is applied only when the profile was saved for the same pedal class.
       if (GetDeviceIdentifier().deviceClass == profileXML.pedalClass)
-        analogService.SetCalibrationMax(1, profileXML.brakeCalibrationMax);
+        analogService.SetCalibrationMax(PedalPin.Brake.EnumToInt(), profileXML.brakeCalibrationMax);
 
       // Curve activation is shared by all pins. If any axis in the profile has its curve enabled,
       // it is turned on for all three.

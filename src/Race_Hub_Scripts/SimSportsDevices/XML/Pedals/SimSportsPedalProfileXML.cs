@@ -40,12 +40,12 @@ namespace Race_Hub_Scripts.SimSportsDevices.XML.Pedals
         public SimSportsPedalProfileXML(SimSportsPedal pedal)
         {
             AnalogPin[] pins = pedal.AnalogSettings.AnalogPins;
-            throttle = new PedalAxisXML(pins[0]);
-            brake = new PedalAxisXML(pins[1]);
-            clutch = new PedalAxisXML(pins[2]);
+            throttle = new PedalAxisXML(pins[PedalPin.Throttle.EnumToInt()]);
+            brake = new PedalAxisXML(pins[PedalPin.Brake.EnumToInt()]);
+            clutch = new PedalAxisXML(pins[PedalPin.Clutch.EnumToInt()]);
 
             pedalClass = pedal.GetDeviceIdentifier().deviceClass;
-            brakeCalibrationMax = (ushort) pins[1].CalibrationMax;
+            brakeCalibrationMax = (ushort) pins[PedalPin.Brake.EnumToInt()].CalibrationMax;
 
             red = pedal.RGB.R;
             green = pedal.RGB.G;

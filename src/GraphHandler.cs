@@ -52,8 +52,8 @@ public class GraphHandler : MonoBehaviour {
 	void LinearGraphTest(){
 		for (int i = 0; i < lineRenderer.positionCount; i++)
 		{
-			factorX = (float)i/(float)lineRenderer.positionCount;  // next position x
-			factorY = (float)i/(float)lineRenderer.positionCount;  // next position y
+			factorX = (float)i/lineRenderer.positionCount;  // next position x
+			factorY = (float)i/lineRenderer.positionCount;  // next position y
 			SetGraphPositionFromNormalizedValue(i, factorY); 	
 		}
 	}
@@ -61,7 +61,7 @@ public class GraphHandler : MonoBehaviour {
 	void RandomGraphTest(){
 		for (int i = 0; i < lineRenderer.positionCount; i++)
 		{
-			factorX = (float)i/(float)lineRenderer.positionCount;  // next position x
+			factorX = (float)i/lineRenderer.positionCount;  // next position x
 			factorY = Random.Range(0f, 1f);  // next position y
 			SetGraphPositionFromNormalizedValue(i, factorY); 	
 		}
@@ -77,7 +77,7 @@ public class GraphHandler : MonoBehaviour {
 
 		// Dividing by positionCount stops the last point one step short of endX. With 300 points,
 		// index 299 lands at 299/300 of the width.
-		tempPosX = Mathf.Lerp(startX, endX, (float)index / (float)lineRenderer.positionCount);  // next position x
+		tempPosX = Mathf.Lerp(startX, endX, (float)index / lineRenderer.positionCount);  // next position x
 		// Mathf.Lerp clamps t, so values outside 0..1 pin to the bottom or top edge.
 		tempPosY = Mathf.Lerp(bottomY, topY, normalizedY);  // next position y
 		tempPos.Set(tempPosX, tempPosY, 0f);

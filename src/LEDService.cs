@@ -22,12 +22,9 @@ public class LEDService {
     public void SetRGB(Color color) {
         System.Action packet = () => {
             // Sends RGB to device
-            byte[] result = DAO.SendDataWithReturn(LEDUtilPIC.CreateSetRGBDataPackage(color), 0);
+            DAO.SendDataWithReturn(LEDUtilPIC.CreateSetRGBDataPackage(color), 0);
 
-            // Reads back response.
-            Color deviceColor = Color.FromArgb(result[2], result[3], result[4]);
-            deviceColor.Equals(color);
-            // The requested colour, not the one read back, is what gets stored on the device.
+            // The reply is not checked; the requested colour is what gets stored on the device.
             device.RGB = color;
         };
         DAO.queue.Enqueue(packet);

@@ -94,7 +94,6 @@ namespace QuavaVex.SimSportsDevices.Devices.Pedals
       analogService = new PedalAnalogService(safeFileHandleDAO, AnalogSettings, this);
       LedService = new LEDService(safeFileHandleDAO, this);
       generalFunctionsService = new GeneralFunctionsServicePIC(safeFileHandleDAO);
-      latestInput = new PedalInputHolder[NUMBER_OF_ANALOG_PINS];      
       latestInput = new PedalInputHolder[NUMBER_OF_ANALOG_PINS];
       flashContents = new List<byte>();
       // Runs from the constructor, but the work is queued on the thread pool. The object is
